@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Person : MonoBehaviour
+{
+	public GameObject obj;
+	public int position;
+}
