@@ -1,0 +1,5 @@
+public static class CurrentBundleVersion
+{
+	public static readonly string name = "Scanner Shift";
+	public static readonly string version = "1.0";
+}
