@@ -345,4 +345,81 @@ public class GameTests : IDisposable
 		Run("tap ConfigButton");
 		Assert.Contains("no button LeaderboardButton on screen", Run("tap LeaderboardButton"));
 	}
+
+	[Fact]
+	public void C2_ALocalizedLabelShowsItsKeysTextAndFollowsALanguageChange()
+	{
+		Start();
+		Assert.StartsWith("Watch the scanner's light", Text("HowToPlayText"));
+		Run("tap ConfigButton", "tap LanguageButton", "tap pt", "tap BackButton");
+		Assert.StartsWith("Olhe a luz do scanner", Text("HowToPlayText"));
+	}
+
+	[Fact]
+	public void C3_ScreenshotKeysWriteEachLanguageAndOrientationAndWithoutTheSwitchItIsGone()
+	{
+		string shots = Path.Combine(Application.dataPath, "screenshots");
+		if (Directory.Exists(shots))
+			Directory.Delete(shots, true);
+		Start("CaptureScreenshot.enableScreenshot=true");
+		Run("key A", "wait 1");
+		Assert.Equal(new[] { "screen_1080x1920", "screen_1920x1080" }, Directory.GetFiles(Path.Combine(shots, "en")).Select(f => Path.GetFileName(f)[..16]).Order());
+		Assert.Equal(2, Directory.GetFiles(Path.Combine(shots, "pt")).Length);
+
+		Directory.Delete(shots, true);
+		Run("key P", "wait 1");
+		Assert.All(Directory.GetFiles(shots, "*", SearchOption.AllDirectories), f => Assert.Contains("1080x1920", f));
+		Directory.Delete(shots, true);
+		Run("key L", "wait 1");
+		Assert.All(Directory.GetFiles(shots, "*", SearchOption.AllDirectories), f => Assert.Contains("1920x1080", f));
+		Assert.Equal(2, Directory.GetFiles(shots, "*", SearchOption.AllDirectories).Length);
+		Directory.Delete(shots, true);
+
+		Start();
+		Assert.Null(UnityEngine.Object.FindObjectOfType<CaptureScreenshot>());
+	}
+
+	[Fact]
+	public void C4_TheSpinnerTurnsWrappingAt360AndTheTitleSwingsPastItsDistanceAndBack()
+	{
+		player = new Player(new string[0], folder);
+		Run("wait 4");
+		Quaternion turned = Find("Spinner").transform.localRotation;
+		Assert.Equal(Quaternion.AngleAxis(400 - 360, new Vector3(0, 0, 1)).w, turned.w, 3);
+
+		Run("wait 1.2");
+		float[] x = Enumerable.Range(0, 120).Select(_ => { Run("wait 0.0333"); return Find("Title").transform.localPosition.x; }).ToArray();
+		Assert.InRange(x.Max(), 40, 40 + 50 / 30f + 0.01f);
+		Assert.InRange(x.Min(), -40 - 50 / 30f - 0.01f, -40);
+	}
+
+	[Fact]
+	public void C5_TheAboutLinkOpensItsUrl()
+	{
+		Start();
+		Run("tap ConfigButton", "tap AboutButton");
+		Assert.Contains("open URL: http://www.balofogames.com.br", Run("tap SiteLink"));
+	}
+
+	[Fact]
+	public void C6_TheMenuSoundButtonFlipsItsSpriteAndTheSound()
+	{
+		Start();
+		Run("tap MenuSoundButton");
+		Assert.Equal("soundOffImage", Sprite("MenuSoundButton"));
+		Assert.Equal(0, AudioListener.volume);
+		Run("tap MenuSoundButton");
+		Assert.Equal("soundOnImage", Sprite("MenuSoundButton"));
+		Assert.Equal(1, AudioListener.volume);
+	}
+
+	[Fact]
+	public void C7_TheCountdownWaitsItsTimeoutThenActivatesTheGame()
+	{
+		player = new Player(new string[0], folder);
+		Run("wait 4.9");
+		Assert.Null(Game);
+		Run("wait 0.2");
+		Assert.NotNull(Game);
+	}
 }
