@@ -17,6 +17,7 @@ public class GameTests : IDisposable
 	{
 		Console.SetOut(output);
 		Advertisement.ready = true;
+		Advertisement.result = ShowResult.Finished;
 	}
 
 	public void Dispose()
@@ -182,6 +183,17 @@ public class GameTests : IDisposable
 		Assert.Equal(50, Game.progressBarCounter);
 		Run(RightSide);
 		Assert.Equal("3", Text("TextCounter"));
+	}
+
+	[Fact]
+	public void G4_ASkippedVideoDoesNotRevive()
+	{
+		Start();
+		PlayRound(2);
+		Advertisement.result = ShowResult.Skipped;
+		Run("tap PlayVideoButton");
+		Assert.Contains("no button LeftSideScreen on screen", Run("tap LeftSideScreen"));
+		Assert.Contains("PlayButton at", Run("key Escape", "show"));
 	}
 
 	[Fact]
