@@ -46,7 +46,7 @@ public class ScriptTests
 		analog.OnPointerUp(new PointerEventData());
 		Assert.False(analog.IsPointerDown());
 		Assert.Equal(0, analog.Direction().magnitude);
-		Assert.Equal(0, analog.analogInputKnob.rectTransform.anchoredPosition.magnitude);
+		Assert.Equal(Vector3.zero, analog.analogInputKnob.rectTransform.localPosition);
 	}
 
 	[Fact]
