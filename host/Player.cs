@@ -21,7 +21,7 @@ public class Player
 
 	public static void Main(string[] args)
 	{
-		Player player = new Player(args, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "Balofo Games", CurrentBundleVersion.name));
+		Player player = new Player(args, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "unity3d", "Balofo Games", CurrentBundleVersion.name));
 		Console.WriteLine(Usage);
 		string line;
 		while ((line = Console.ReadLine()) != null && player.Run(line)) { }
@@ -78,7 +78,14 @@ public class Player
 			FieldInfo field = part.Length == 2 && name.Length == 2 ? target?.GetType().GetField(name[1]) : null;
 			if (field != null)
 			{
-				field.SetValue(target, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, part[1]) : Convert.ChangeType(part[1], field.FieldType, CultureInfo.InvariantCulture));
+				try
+				{
+					field.SetValue(target, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, part[1]) : Convert.ChangeType(part[1], field.FieldType, CultureInfo.InvariantCulture));
+				}
+				catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException || e is InvalidCastException)
+				{
+					Console.WriteLine("not set, the value does not convert: " + setting);
+				}
 				applied.Add(setting);
 			}
 			else if (lastScene && !applied.Contains(setting))

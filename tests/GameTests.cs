@@ -359,6 +359,15 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
+	public void ASettingThatDoesNotConvertIsReportedAndTheOthersStillApply()
+	{
+		string started = Start("Gameplay.progressDelay=abc", "AdsHelper.DEBUG_MODE=true");
+		Assert.Contains("not set, the value does not convert: Gameplay.progressDelay=abc", started);
+		Assert.Contains("music: backgroundMusic", started);
+		Assert.DoesNotContain("banner", started);
+	}
+
+	[Fact]
 	public void C2_ALocalizedLabelShowsItsKeysTextAndFollowsALanguageChange()
 	{
 		Start();
