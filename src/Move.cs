@@ -19,7 +19,7 @@ public class Move : MonoBehaviour
 	{
         if (moving)
         {
-            if (!Mathf.Approximately(obj.transform.position.magnitude, posEnd.magnitude))
+            if (!Mathf.Approximately(obj.transform.position.x, posEnd.x) || !Mathf.Approximately(obj.transform.position.y, posEnd.y))
             {
                 obj.transform.position = Vector3.Lerp(obj.transform.position, posEnd, duration * Time.deltaTime);
                 return;
@@ -28,7 +28,7 @@ public class Move : MonoBehaviour
 
         if (moving)
         {
-            if (Mathf.Approximately(obj.transform.position.magnitude, posEnd.magnitude))
+            if (Mathf.Approximately(obj.transform.position.x, posEnd.x) && Mathf.Approximately(obj.transform.position.y, posEnd.y))
             {
                 Clear();
             }

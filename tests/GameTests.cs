@@ -137,6 +137,22 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
+	public void APersonReachesATargetAsFarFromTheCentreAsItsStart()
+	{
+		Start();
+		GameObject person = new GameObject();
+		Move move = person.AddComponent<Move>();
+		move.obj = person;
+		person.transform.position = new Vector3(-100, 0, 0);
+		move.posEnd = new Vector2(100, 0);
+		move.duration = 10;
+		move.moving = true;
+		Run("wait 3");
+		Assert.False(move.moving);
+		Assert.Equal(100, person.transform.position.x, 3);
+	}
+
+	[Fact]
 	public void G3_ANewBestIsAnnouncedSavedAndReportedAndAnOldOneIsNot()
 	{
 		Start();
