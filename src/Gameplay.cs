@@ -194,6 +194,8 @@ public class Gameplay : MonoBehaviour {
 	{
 		gameState = GameState.Playing;
 		progressBarCounter = 50;
+		//the end popup has saved this count; it adds the whole count again when the round ends
+		maxScanned = maxScanned - correctCount;
 		ingameObject.transform.Find("OfficerTalk").GetComponent<Image>().enabled = false;
 		if (currentScannerLight == 1)
 			ChangeSecurity(true);
@@ -1339,6 +1341,12 @@ public class Gameplay : MonoBehaviour {
 		{
 			AdsVideoPlayed();
 			TouchScreenActive(true);
+		}
+		else
+		{
+			TouchScreenActive(true);
+			if (gameState == GameState.EndGamePopup)
+				ShowPopup(endGamePopup, true);
 		}
 	}
 	#endregion

@@ -199,17 +199,21 @@ public class GameTests : IDisposable
 		Assert.Equal(50, Game.progressBarCounter);
 		Run(RightSide);
 		Assert.Equal("3", Text("TextCounter"));
+		Run(WrongSide, "wait 0.6", "tap ShopButton");
+		Assert.Equal("Total scanned: 3", Text("TotalText"));
 	}
 
 	[Fact]
-	public void G4_ASkippedVideoDoesNotRevive()
+	public void G4_ASkippedVideoDoesNotReviveAndTheEndPopupComesBack()
 	{
 		Start();
 		PlayRound(2);
 		Advertisement.result = ShowResult.Skipped;
 		Run("tap PlayVideoButton");
-		Assert.Contains("no button LeftSideScreen on screen", Run("tap LeftSideScreen"));
-		Assert.Contains("PlayButton at", Run("key Escape", "show"));
+		Assert.True(Displayed("EndGamePopup"));
+		Run("tap ReplayButton");
+		Run(RightSide);
+		Assert.Equal("1", Text("TextCounter"));
 	}
 
 	[Fact]
