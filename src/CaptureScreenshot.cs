@@ -100,8 +100,8 @@ public class CaptureScreenshot : MonoBehaviour {
 					if(Screen.height != h)
 					{
 						mult -= 0.01f;
-						w = (int)(w * mult);
-						h = (int)(h * mult);
+						w = (int)(resolutions[r].width * mult);
+						h = (int)(resolutions[r].height * mult);
 						Screen.SetResolution(w, h, false);
 						
 						yield return new WaitForEndOfFrame();
