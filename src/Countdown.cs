@@ -19,7 +19,8 @@ public class Countdown : MonoBehaviour {
 		AsyncOperation async = SceneManager.LoadSceneAsync(sceneToLoad);
 		// Holds the loaded scene back from activating until the minimum display time has passed.
 		async.allowSceneActivation = false;
-		yield return async.isDone;
+		while (async.progress < 0.9f)
+			yield return null;
 
 		float loadEnd = Time.realtimeSinceStartup - loadStart;
 

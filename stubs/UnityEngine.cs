@@ -269,7 +269,6 @@ namespace UnityEngine
 				AsyncOperation op = pending;
 				pending = null;
 				LoadScene(op.sceneBuildIndex);
-				op.isDone = true;
 			}
 		}
 
@@ -535,7 +534,8 @@ namespace UnityEngine
 	{
 		internal int sceneBuildIndex;
 		public bool allowSceneActivation = true;
-		public bool isDone;
+		/// <summary>Scenes load at once here, so a load held back from activating stands at 0.9.</summary>
+		public float progress = 0.9f;
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
