@@ -1340,14 +1340,12 @@ public class Gameplay : MonoBehaviour {
 		if (val != AdsHelper.VideoAdReturnValue.Skipped)
 		{
 			AdsVideoPlayed();
-			TouchScreenActive(true);
 		}
-		else
+		else if (gameState == GameState.EndGamePopup)
 		{
-			TouchScreenActive(true);
-			if (gameState == GameState.EndGamePopup)
-				ShowPopup(endGamePopup, true);
+			ShowPopup(endGamePopup, true);
 		}
+		TouchScreenActive(true);
 	}
 	#endregion
 
