@@ -63,7 +63,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G1_TheSplashSpinsThenTheMenuStartsWithMusicBannerAndSignIn()
+	public void TheSplashSpinsThenTheMenuStartsWithMusicBannerAndSignIn()
 	{
 		player = new Player(new string[0], folder);
 		Assert.Contains("Spinner", Run("wait 1", "show"));
@@ -78,7 +78,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G2_ARoundShowsTheTutorialCountsTheRightSideAndEndsOnTheWrongOne()
+	public void ARoundShowsTheTutorialCountsTheRightSideAndEndsOnTheWrongOne()
 	{
 		Start();
 		Run("tap PlayButton");
@@ -97,7 +97,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G2_LeftAloneTheBarDrainsToGameOver()
+	public void LeftAloneTheBarDrainsToGameOver()
 	{
 		Start();
 		Run("tap PlayButton", "tap OkButton", "wait 7");
@@ -153,7 +153,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G3_ANewBestIsAnnouncedSavedAndReportedAndAnOldOneIsNot()
+	public void ANewBestIsAnnouncedSavedAndReportedAndAnOldOneIsNot()
 	{
 		Start();
 		PlayRound(3);
@@ -176,7 +176,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G3_WithNoVideoReadyTheEndPopupSaysTryAgainAndReplayStartsANewRound()
+	public void WithNoVideoReadyTheEndPopupSaysTryAgainAndReplayStartsANewRound()
 	{
 		Start();
 		Advertisement.ready = false;
@@ -190,7 +190,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G4_AVideoRevivesTheRoundWithTheSameCountAndTheBarAtHalf()
+	public void AVideoRevivesTheRoundWithTheSameCountAndTheBarAtHalf()
 	{
 		Start();
 		PlayRound(2);
@@ -204,7 +204,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G4_ASkippedVideoDoesNotReviveAndTheEndPopupComesBack()
+	public void ASkippedVideoDoesNotReviveAndTheEndPopupComesBack()
 	{
 		Start();
 		PlayRound(2);
@@ -217,7 +217,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G5_TheShopBrowsesUnlocksByTotalScannedAndEquipsASkin()
+	public void TheShopBrowsesUnlocksByTotalScannedAndEquipsASkin()
 	{
 		Start();
 		PlayRound(1);
@@ -244,7 +244,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G5_TheRightButtonHidesAtTheLastSkin()
+	public void TheRightButtonHidesAtTheLastSkin()
 	{
 		Start();
 		PlayRound(0);
@@ -256,7 +256,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G6_ShareHidesThePopupOpensTheSheetWithAScreenshotAndComesBack()
+	public void ShareHidesThePopupOpensTheSheetWithAScreenshotAndComesBack()
 	{
 		Start();
 		PlayRound(4);
@@ -270,7 +270,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G7_BackPausesTheRoundAndEscapeResumesIt()
+	public void BackPausesTheRoundAndEscapeResumesIt()
 	{
 		Start();
 		Run("tap PlayButton", "tap OkButton", "tap BackButton");
@@ -282,7 +282,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G8_SoundAndLanguageChangeAndAreKeptAndAboutShowsNameAndVersion()
+	public void SoundAndLanguageChangeAndAreKeptAndAboutShowsNameAndVersion()
 	{
 		Start();
 		Run("tap ConfigButton", "tap SoundButton");
@@ -305,7 +305,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G9_SignOutAndInAgainAndTheLeaderboardShowsReportedScores()
+	public void SignOutAndInAgainAndTheLeaderboardShowsReportedScores()
 	{
 		Start();
 		PlayRound(5);
@@ -318,14 +318,14 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G10_MoreGamesShowsAnInterstitial()
+	public void MoreGamesShowsAnInterstitial()
 	{
 		Start();
 		Assert.Contains("interstitial ad shown", Run("tap MoreGamesButton"));
 	}
 
 	[Fact]
-	public void G11_EscapeClosesEachPopupBackToWhereItCameFromAndQuitsFromTheMenu()
+	public void EscapeClosesEachPopupBackToWhereItCameFromAndQuitsFromTheMenu()
 	{
 		Start();
 		Run("tap ConfigButton", "tap LanguageButton", "key Escape");
@@ -349,7 +349,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G12_CheatsPlayAlone()
+	public void CheatsPlayAlone()
 	{
 		Start("DefinesList.USE_CHEATS=true");
 		Run("tap PlayButton", "tap OkButton", "wait 3.5");
@@ -357,7 +357,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G12_SlideMeRemovesMoreGamesSocialAndShare()
+	public void SlideMeRemovesMoreGamesSocialAndShare()
 	{
 		Assert.DoesNotContain("signed in", Start("DefinesList.SLIDEME_BUILD=true"));
 		Assert.Contains("no button MoreGamesButton on screen", Run("tap MoreGamesButton"));
@@ -369,7 +369,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void G12_WithoutGooglePlusThereIsNoSignInAndInDebugModeNoBanner()
+	public void WithoutGooglePlusThereIsNoSignInAndInDebugModeNoBanner()
 	{
 		string started = Start("DefinesList.USE_G_PLUS=false", "AdsHelper.DEBUG_MODE=true");
 		Assert.DoesNotContain("signed in", started);
@@ -388,7 +388,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void C2_ALocalizedLabelShowsItsKeysTextAndFollowsALanguageChange()
+	public void ALocalizedLabelShowsItsKeysTextAndFollowsALanguageChange()
 	{
 		Start();
 		Assert.StartsWith("Watch the scanner's light", Text("HowToPlayText"));
@@ -397,7 +397,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void C3_ScreenshotKeysWriteEachLanguageAndOrientationAndWithoutTheSwitchItIsGone()
+	public void ScreenshotKeysWriteEachLanguageAndOrientationAndWithoutTheSwitchItIsGone()
 	{
 		string shots = Path.Combine(Application.dataPath, "screenshots");
 		if (Directory.Exists(shots))
@@ -421,7 +421,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void C4_TheSpinnerTurnsWrappingAt360AndTheTitleSwingsPastItsDistanceAndBack()
+	public void TheSpinnerTurnsWrappingAt360AndTheTitleSwingsPastItsDistanceAndBack()
 	{
 		player = new Player(new string[0], folder);
 		Run("wait 4");
@@ -435,7 +435,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void C5_TheAboutLinkOpensItsUrl()
+	public void TheAboutLinkOpensItsUrl()
 	{
 		Start();
 		Run("tap ConfigButton", "tap AboutButton");
@@ -443,7 +443,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void C6_TheMenuSoundButtonFlipsItsSpriteAndTheSound()
+	public void TheMenuSoundButtonFlipsItsSpriteAndTheSound()
 	{
 		Start();
 		Run("tap MenuSoundButton");
@@ -455,7 +455,7 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void C7_TheCountdownWaitsItsTimeoutThenActivatesTheGame()
+	public void TheCountdownWaitsItsTimeoutThenActivatesTheGame()
 	{
 		player = new Player(new string[0], folder);
 		Run("wait 4.9");

@@ -27,7 +27,7 @@ public class ScriptTests
 	}
 
 	[Fact]
-	public void C8_AnalogInputClampsToTheUnitCircleKeepsTheKnobInsideAndResetsOnRelease()
+	public void AnalogInputClampsToTheUnitCircleKeepsTheKnobInsideAndResetsOnRelease()
 	{
 		AnalogInput analog = new GameObject().AddComponent<AnalogInput>();
 		analog.analogInputBackground = Picture(200);
@@ -50,7 +50,7 @@ public class ScriptTests
 	}
 
 	[Fact]
-	public void C8_GameTimeScalesUnscaledTimeAndANegativeScaleBreaks()
+	public void GameTimeScalesUnscaledTimeAndANegativeScaleBreaks()
 	{
 		Engine.Frame(0.1f);
 		GameTime time = new GameTime { timeScale = 2 };
@@ -61,7 +61,7 @@ public class ScriptTests
 	}
 
 	[Fact]
-	public void C8_ShuffleGivesTheSameOrderForTheSameSeed()
+	public void ShuffleGivesTheSameOrderForTheSameSeed()
 	{
 		int[] first = Shuffle.ShuffleArray(Enumerable.Range(0, 20).ToArray(), 7);
 		Assert.Equal(first, Shuffle.ShuffleArray(Enumerable.Range(0, 20).ToArray(), 7));
@@ -70,7 +70,7 @@ public class ScriptTests
 	}
 
 	[Fact]
-	public void C8_SocialManagerUnlocksAndShowsAchievements()
+	public void SocialManagerUnlocksAndShowsAchievements()
 	{
 		Social.localUser.Authenticate(success => { });
 		SocialManager social = new SocialManager();
