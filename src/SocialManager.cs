@@ -64,7 +64,6 @@ public class SocialManager : MonoBehaviour
 	}
 
 
-	private static System.Action<bool> lc;
 	// Unlock achievement
 	public void UnlockAchievement(string achievementID, string googleID)
 	{
@@ -79,14 +78,12 @@ public class SocialManager : MonoBehaviour
 		});
 	}
 
-	private static System.Action<bool> ld;
 	// Show Leaderboard
 	public void ShowLeaderboard()
 	{
 		Social.ShowLeaderboardUI();
 	}
 
-	private static System.Action<bool> le;
 	// Show Achievements
 	public void ShowAchievements()
 	{
