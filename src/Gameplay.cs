@@ -280,7 +280,7 @@ public class Gameplay : MonoBehaviour {
 			progressBarCounter = 100;
 
 		Image barFill = ingameObject.transform.Find("ProgressBar").Find("BarFill").GetComponent<Image>();
-		barFill.fillAmount = ((float)(progressBarCounter)) / 100.0f;
+		barFill.fillAmount = progressBarCounter / 100.0f;
 
 		RectTransform barGlow = (RectTransform)ingameObject.transform.Find("ProgressBar").Find("BarFillGlow");
 		barGlow.localPosition = barFill.rectTransform.localPosition - Vector3.up * barFill.rectTransform.sizeDelta.y / 2.0f + new Vector3(0, barFill.rectTransform.sizeDelta.y * progressBarCounter / 100.0f, 0);
